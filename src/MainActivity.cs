@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using Android.Bluetooth;
 using Android.Runtime;
 using Android.Graphics;
-using Android.Media;
 using Java.Lang;
 using Android.Text;
 using Android.Provider;
@@ -277,7 +276,7 @@ namespace com.calsavo.CoolBTTPrinter
         {
             SetContentView(Resource.Layout.Main);
 
-            DisplayRoot = FindViewById<LinearLayout>(Resource.Id.DisplayRoot);
+            DisplayRoot = FindViewById<LinearLayout>(Resource.Id.RootView);
 
             SelectDevice = FindViewById<LinearLayout>(Resource.Id.SelectDevice);
             ScanDevices = FindViewById<Button>(Resource.Id.ScanDevices);
@@ -293,11 +292,11 @@ namespace com.calsavo.CoolBTTPrinter
             PickImage = FindViewById<Button>(Resource.Id.PickImage);
 
             ContrastSliders = FindViewById<LinearLayout>(Resource.Id.ContrastSliders);
-            AddLowpass = FindViewById<Button>(Resource.Id.AddLowpass);
-            AddHighpass = FindViewById<Button>(Resource.Id.AddHighpass);
-            Preview = FindViewById<ImageView>(Resource.Id.Preview);
+            AddLowpass = FindViewById<Button>(Resource.Id.LowpassAdd);
+            AddHighpass = FindViewById<Button>(Resource.Id.HighpassAdd);
+            Preview = FindViewById<ImageView>(Resource.Id.PreviewRender);
             ResizeBar = FindViewById<SeekBar>(Resource.Id.ResizeBar);
-            PrintImg = FindViewById<Button>(Resource.Id.PrintImg);
+            PrintImg = FindViewById<Button>(Resource.Id.PrintImage);
 
             SmallFont = FindViewById<CheckBox>(Resource.Id.SmallFont);
             BoldFont = FindViewById<CheckBox>(Resource.Id.BoldFont);
@@ -768,7 +767,7 @@ namespace com.calsavo.CoolBTTPrinter
             var install = new Intent();
             install.PutExtra(Intent.ExtraShortcutIntent, Target);
             install.PutExtra(Intent.ExtraShortcutName, Name);
-            install.PutExtra(Intent.ExtraShortcutIconResource, Intent.ShortcutIconResource.FromContext(this, Resource.Drawable.icon));
+            install.PutExtra(Intent.ExtraShortcutIconResource, Intent.ShortcutIconResource.FromContext(this, Resource.Drawable.Icon));
             install.PutExtra("duplicate", false);
             PutExtra?.Invoke(install);
             install.SetAction("com.android.launcher.action.INSTALL_SHORTCUT");
