@@ -55,10 +55,10 @@ public static class Launcher
         var rest = line.Substring(words[0].Length).Trim();
         switch (words[0])
         {
-            case "tap": Find(words[1]).CallOnClick(); break;
-            case "hold": Find(words[1]).PerformLongClick(); break;
+            case "tap": Find(rest).CallOnClick(); break;
+            case "hold": Find(rest).PerformLongClick(); break;
             case "type": ((EditText)Find(words[1])).Text = words.Length > 2 ? words[2] : ""; break;
-            case "check": ((CheckBox)Find(words[1])).Checked ^= true; break;
+            case "check": ((CheckBox)Find(rest)).Checked ^= true; break;
             case "slide": ((SeekBar)Find(words[1])).Progress = int.Parse(words[2]); break;
             case "pick": Host.Pick(rest == "" ? null : rest); break;
             case "open": Host.Start(Host.Shortcuts[rest]); break;

@@ -70,13 +70,20 @@ namespace Android.Bluetooth
     {
         readonly int port;
         readonly TcpClient client = new TcpClient();
+        Stream stream;
 
         internal BluetoothSocket(int port) { this.port = port; }
 
         public bool IsConnected => client.Connected;
-        public Stream InputStream => client.Connected ? client.GetStream() : null;
-        public Stream OutputStream => client.Connected ? client.GetStream() : null;
-        public void Connect() => client.Connect(IPAddress.Loopback, port);
+        public Stream InputStream => stream;
+        public Stream OutputStream => stream;
+
+        public void Connect()
+        {
+            client.Connect(IPAddress.Loopback, port);
+            stream = client.GetStream();
+        }
+
         public void Close() => client.Close();
         public void Dispose() => client.Dispose();
     }
