@@ -241,9 +241,9 @@ namespace com.calsavo.CoolBTTPrinter
 
             Write(new byte[] { 0x1B, 0x21, (byte)flag });
 
-            // Bold also turns on ESC - 2, the thick underline, and every other mode turns
+            // Underline also turns on ESC - 2, the thick underline, and every other mode turns
             // underline off through ESC - 0.
-            if (flag.HasFlag(PrintModeFlags.Bold))
+            if (flag.HasFlag(PrintModeFlags.Underline))
                 Write(new byte[] { 0x1B, 0x2D, 0x02 });
             else Write(new byte[] { 0x1B, 0x2D, 0x00 });
 
