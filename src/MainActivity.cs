@@ -126,6 +126,7 @@ namespace com.calsavo.CoolBTTPrinter
         protected override void OnNewIntent(Intent intent)
         {
             base.OnNewIntent(intent);
+            Intent = intent;
             ProcessNewIntent(intent);
         }
 

@@ -1,0 +1,55 @@
+using System.Linq;
+using System.Text;
+using Android;
+using Xunit;
+
+public class ShortcutTests : Job
+{
+    static byte[] Printed(byte mode, string text) =>
+        new byte[] { 0x1B, 0x21, mode, 0x1B, 0x2D, 0 }.Concat(Encoding.ASCII.GetBytes(text)).Concat(new byte[] { 0x1B, 0x4A, 12 }).ToArray();
+
+    [Fact]
+    public void APrinterShortcutOpenedWhileOpenConnects()
+    {
+        Launcher.Start();
+        Launcher.Do("hold Printer A");
+        Launcher.Do($"open Printer A {MacA}");
+        Assert.Contains("Connected to printer.", Host.Toasts);
+        Assert.Equal(1, Connections);
+    }
+
+    [Fact]
+    public void AShareIntentPrintsTheText()
+    {
+        Launcher.Start("--action", "android.intent.action.SEND", "--type", "text/plain", "--extra", "printer=" + MacA, "--extra", "action=sendtext", "--extra", "text=Hello");
+        Assert.Equal(Printed(0, "Hello"), Received(14));
+
+        Host.Top.Finish();
+        Launcher.Start("--action", "android.intent.action.SEND", "--type", "text/plain", "--extra", "printer=11:22:33:44:55:66");
+        Assert.Contains("Printer not paired: 11:22:33:44:55:66", Host.Toasts);
+    }
+
+    [Fact]
+    public void TheNotepadShortcutPrintsStyledTextAndFeeds()
+    {
+        Connect();
+        Launcher.Do("hold SendText");
+        Launcher.Do($"open Text {MacA}");
+        Assert.Equal("Notepad @" + MacA, Host.Top.Title);
+
+        Launcher.Do("type Notepad_Text Note");
+        Launcher.Do("check SmallFont");
+        Launcher.Do("tap Notepad_Send");
+        Launcher.Do("tap Notepad_Send");
+        Assert.Equal(Printed(1, "Note").Concat(Printed(1, "Note")), Received(26));
+        Assert.Equal(2, Connections);
+    }
+
+    [Fact]
+    public void TheNotepadToastsWhenThePrinterIsOffline()
+    {
+        Launcher.Start("NotepadActivity", "--extra", "printer=" + MacB);
+        Launcher.Do("tap Notepad_Send");
+        Assert.Equal(new[] { "Printer offline.", "Failed to connect...", "Printer offline." }, Host.Toasts);
+    }
+}
