@@ -39,12 +39,12 @@ public abstract class Job : IDisposable
         {
             var client = await printer.AcceptTcpClientAsync();
             Interlocked.Increment(ref Connections);
-            _ = Task.Run(() =>
+            _ = Task.Run(async () =>
             {
                 var buffer = new byte[4096];
                 int read;
                 using (var stream = client.GetStream())
-                    while ((read = stream.Read(buffer)) > 0)
+                    while ((read = await stream.ReadAsync(buffer)) > 0)
                         lock (received) received.Write(buffer, 0, read);
                 Interlocked.Increment(ref Ends);
             });

@@ -127,14 +127,14 @@ namespace Android
             Interlocked.Decrement(ref busy);
         }
 
-        /// <summary>Waits until the app has changed nothing for a while, as a user waits for the screen.</summary>
+        /// <summary>Waits until the app has changed nothing and queued no work for a while, as a user waits for the screen.</summary>
         public static void Settle()
         {
             for (int quiet = 0, waited = 0; quiet < 400 && waited < 20000; waited += 50)
             {
                 int before = changes;
                 Thread.Sleep(50);
-                quiet = before == changes && busy == 0 ? quiet + 50 : 0;
+                quiet = before == changes && busy == 0 && ThreadPool.PendingWorkItemCount == 0 ? quiet + 50 : 0;
             }
         }
 
