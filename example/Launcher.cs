@@ -42,7 +42,7 @@ public static class Launcher
         {
             if (args[i] == "--action") intent.SetAction(args[i + 1]);
             if (args[i] == "--type") intent.SetType(args[i + 1]);
-            if (args[i] == "--extra") intent.PutExtra(args[i + 1].Split('=', 2)[0], args[i + 1].Split('=', 2)[1]);
+            if (args[i] == "--extra" && args[i + 1].Split('=', 2) is var extra) intent.PutExtra(extra[0], extra[1]);
         }
         Host.Start(intent);
         Host.Settle();
@@ -77,9 +77,12 @@ public static class Launcher
             if (view is not ViewGroup group) return new[] { view };
             return Enumerable.Range(0, group.ChildCount).SelectMany(i => Visible(group.GetChildAt(i)));
         }
-        List<Android.App.AlertDialog> dialogs;
-        lock (Host.Dialogs) dialogs = Host.Dialogs.ToList();
-        return Visible(Host.Top?.ContentView).Concat(dialogs.SelectMany(d => d.Buttons)).ToList();
+        return Visible(Host.Top?.ContentView).Concat(Dialogs().SelectMany(d => d.Buttons)).ToList();
+    }
+
+    static List<Android.App.AlertDialog> Dialogs()
+    {
+        lock (Host.Dialogs) return Host.Dialogs.ToList();
     }
 
     /// <summary>A view by its number on the screen, its id name, or the start of its text.</summary>
@@ -95,8 +98,7 @@ public static class Launcher
     {
         var screen = new StringBuilder($"== {Host.Top.Title} ==\n");
         var number = 0;
-        List<Android.App.AlertDialog> dialogs;
-        lock (Host.Dialogs) dialogs = Host.Dialogs.ToList();
+        var dialogs = Dialogs();
         foreach (var view in Views())
         {
             var dialog = dialogs.FirstOrDefault(d => d.Buttons.FirstOrDefault() == view);

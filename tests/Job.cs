@@ -54,8 +54,13 @@ public abstract class Job : IDisposable
     /// <summary>What the printer has received, once count bytes have arrived (or a while has passed).</summary>
     protected byte[] Received(int count)
     {
-        for (var i = 0; i < 100 && Bytes().Length < count; i++) Thread.Sleep(50);
+        WaitFor(() => Bytes().Length >= count);
         return Bytes();
+    }
+
+    protected static void WaitFor(Func<bool> done)
+    {
+        for (var i = 0; i < 100 && !done(); i++) Thread.Sleep(50);
     }
 
     byte[] Bytes() { lock (received) return received.ToArray(); }

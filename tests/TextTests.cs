@@ -48,7 +48,7 @@ public class TextTests : Job
         Launcher.Do("tap Printer A");
         Assert.Contains("Disconnected printer.", Host.Toasts);
         Assert.True(Shown("Printer B") && !Shown("Send Text"));
-        for (var i = 0; i < 40 && Ends == 0; i++) System.Threading.Thread.Sleep(50);
+        WaitFor(() => Ends > 0);
         Assert.Equal(1, Ends);
     }
 
