@@ -57,6 +57,7 @@ namespace com.calsavo.CoolBTTPrinter
         Bitmap preview_source;
         int[] preview_data;
         bool preview_updating;
+        bool preview_pending;
 
         bool UI_Ready;
 
@@ -145,7 +146,7 @@ namespace com.calsavo.CoolBTTPrinter
                 if (Intent.HasExtra(Intent_ActionKey))
                 {
                     var action = intent.GetStringExtra(Intent_ActionKey);
-                    if (action == Intent_Action_SendText)
+                    if (action == Intent_Action_SendText && myprinter != null && myprinter.Connected)
                     {
                         TextData.Text = intent.GetStringExtra(Intent_TextKey);
                         SendText.CallOnClick();
@@ -171,7 +172,7 @@ namespace com.calsavo.CoolBTTPrinter
             }
 
             //Ensure bluetooth is turned on
-            if(requestCode == BT.BluetoothRequest_Enable)
+            if(requestCode == BT.BluetoothRequest_Enable && resultCode == Result.Ok)
             {
                 ScanDevices.CallOnClick();
             }
@@ -494,7 +495,7 @@ namespace com.calsavo.CoolBTTPrinter
 
         async void UpdatePreview()
         {
-            if (preview_updating) return; // debounce
+            if (preview_updating) { preview_pending = true; return; } // debounce: run once more when this one ends
             preview_updating = true;
 			int scale = ResizeBar.Progress;
             
@@ -574,6 +575,7 @@ namespace com.calsavo.CoolBTTPrinter
                 previewupdate_in_progress = false;
             });
             preview_updating = false;
+            if (preview_pending) { preview_pending = false; UpdatePreview(); }
         }
 
 		bool previewupdate_in_progress;

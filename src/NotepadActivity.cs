@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Threading.Tasks;
 
 using Android.App;
 using Android.Content;
@@ -56,9 +58,8 @@ namespace com.calsavo.CoolBTTPrinter
             base.OnActivityResult(requestCode, resultCode, data);
 
             // Enabling the radio is asynchronous, so the send is retried here once the enable
-            // request returns; the result code is not checked, so a refused request just reaches
-            // SubmitText again and asks once more.
-            if (requestCode == BT.BluetoothRequest_Enable)
+            // request is granted; a refused request is left alone.
+            if (requestCode == BT.BluetoothRequest_Enable && resultCode == Result.Ok)
                 SubmitText();
         }
 
@@ -75,10 +76,10 @@ namespace com.calsavo.CoolBTTPrinter
             SubmitText();
         }
 
-        void SubmitText()
+        async void SubmitText()
         {
             // With the radio off, this only starts enabling it and returns; the text is sent when
-            // OnActivityResult calls back in.
+            // OnActivityResult calls back in with the request granted.
             if (!BT.Enabled)
             {
                 BT.Enable_Async(this);
@@ -98,31 +99,39 @@ namespace com.calsavo.CoolBTTPrinter
                 {
                 Extensions.Notify(this, "Printer offline.", false);
                 };
-                thermal.TryConnect();
+                await Task.Run(() => thermal.TryConnect());
             }
 
-            // TryConnect blocks until it succeeds or fails, so on a first send this already sees
-            // the outcome of the attempt above.
+            // TryConnect blocks until it succeeds or fails, so it runs off the UI thread and a
+            // first send awaits the outcome of the attempt above.
             if (thermal.Connected)
             {
-                // Each unchecked box passes None, which adds no bits, so the mode byte holds only
-                // the chosen styles.
-                thermal.ApplyPrintMode(SmallFont.Checked ? Printer.PrintModeFlags.SmallFont : Printer.PrintModeFlags.None,
-                                        BoldFont.Checked ? Printer.PrintModeFlags.Bold : Printer.PrintModeFlags.None,
-                                        DoubleWidth.Checked ? Printer.PrintModeFlags.DoubleWidth : Printer.PrintModeFlags.None,
-                                        DoubleHeight.Checked ? Printer.PrintModeFlags.DoubleHeight : Printer.PrintModeFlags.None,
-                                        Underline.Checked ? Printer.PrintModeFlags.Underline : Printer.PrintModeFlags.None);
+                try
+                {
+                    // Each unchecked box passes None, which adds no bits, so the mode byte holds only
+                    // the chosen styles.
+                    thermal.ApplyPrintMode(SmallFont.Checked ? Printer.PrintModeFlags.SmallFont : Printer.PrintModeFlags.None,
+                                            BoldFont.Checked ? Printer.PrintModeFlags.Bold : Printer.PrintModeFlags.None,
+                                            DoubleWidth.Checked ? Printer.PrintModeFlags.DoubleWidth : Printer.PrintModeFlags.None,
+                                            DoubleHeight.Checked ? Printer.PrintModeFlags.DoubleHeight : Printer.PrintModeFlags.None,
+                                            Underline.Checked ? Printer.PrintModeFlags.Underline : Printer.PrintModeFlags.None);
 
-                thermal.Write(text.Text);
-                // Feeds 12 dot rows after the text so the printed part clears the tear edge.
-                thermal.cmdPrintAndFeed(12);
-                thermal.FlushCommands();
+                    thermal.Write(text.Text);
+                    // Feeds 12 dot rows after the text so the printed part clears the tear edge.
+                    thermal.cmdPrintAndFeed(12);
+                    thermal.FlushCommands();
+                }
+                catch (IOException)
+                {
+                    // The link dropped since the last send; the next press finds it down and reconnects.
+                    Extensions.Notify(this, "Printer offline.", false);
+                }
             }
             else
             {
                 Extensions.Notify(this, "Failed to connect...", false);
                 // The next attempt is started now, so a later press can find the socket connected.
-                thermal.TryConnect();
+                await Task.Run(() => thermal.TryConnect());
             }
 
 

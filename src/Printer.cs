@@ -78,7 +78,7 @@ namespace com.calsavo.CoolBTTPrinter
 
         public ConnectionState TryConnect()
         {
-            if (connected) return ConnectionState.AlreadyConnected;
+            if (connected && Connected) return ConnectionState.AlreadyConnected;
 
             // Returns early when a socket from an earlier attempt is still connected, so a second
             // socket is never opened over it.
@@ -101,6 +101,7 @@ namespace com.calsavo.CoolBTTPrinter
             }
             catch
             {
+                socket.Close();
                 if (OnConnectFail != null) OnConnectFail(this, ConnectionState.SocketConnectException);
                 return ConnectionState.SocketConnectException;
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -18,6 +19,7 @@ public abstract class Job : IDisposable
     protected const string MacA = "AA:BB:CC:DD:EE:01", MacB = "AA:BB:CC:DD:EE:02";
     readonly TcpListener printer = new TcpListener(IPAddress.Loopback, 0);
     readonly MemoryStream received = new MemoryStream();
+    readonly List<TcpClient> clients = new List<TcpClient>();
     protected int Connections, Ends;
 
     protected Job()
@@ -39,6 +41,7 @@ public abstract class Job : IDisposable
         {
             var client = await printer.AcceptTcpClientAsync();
             Interlocked.Increment(ref Connections);
+            lock (clients) clients.Add(client);
             _ = Task.Run(async () =>
             {
                 var buffer = new byte[4096];
@@ -61,6 +64,12 @@ public abstract class Job : IDisposable
     protected static void WaitFor(Func<bool> done)
     {
         for (var i = 0; i < 100 && !done(); i++) Thread.Sleep(50);
+    }
+
+    /// <summary>The printer drops every open link.</summary>
+    protected void Drop()
+    {
+        lock (clients) clients.ForEach(client => client.Close());
     }
 
     byte[] Bytes() { lock (received) return received.ToArray(); }

@@ -46,6 +46,21 @@ public class ShortcutTests : Job
     }
 
     [Fact]
+    public void TheNotepadReconnectsAfterTheLinkDrops()
+    {
+        Launcher.Start("NotepadActivity", "--extra", "printer=" + MacA);
+        Launcher.Do("type Notepad_Text A");
+        Launcher.Do("tap Notepad_Send");
+        Received(10);
+        Drop();
+        Launcher.Do("type Notepad_Text B");
+        for (var i = 0; i < 4 && Connections < 2; i++) Launcher.Do("tap Notepad_Send");
+        Launcher.Do("tap Notepad_Send");
+        Assert.Equal(Printed(0, "A").Concat(Printed(0, "B")), Received(20));
+        Assert.Contains("Printer offline.", Host.Toasts);
+    }
+
+    [Fact]
     public void TheNotepadToastsWhenThePrinterIsOffline()
     {
         Launcher.Start("NotepadActivity", "--extra", "printer=" + MacB);

@@ -29,4 +29,23 @@ public class StartTests : Job
         Launcher.Do("tap OK");
         Assert.Null(Host.Top);
     }
+
+    [Fact]
+    public void ADeniedBluetoothRequestIsNotRepeated()
+    {
+        Environment.SetEnvironmentVariable("BT_STATE", "off");
+        Launcher.Start();
+        Launcher.Do("tap Deny");
+        Assert.Empty(Host.Dialogs);
+        Launcher.Do("tap ScanDevices");
+        Launcher.Do("tap Allow");
+        Assert.True(Shown("Printer A\r\n@" + MacA));
+
+        Host.Top.Finish();
+        Host.Reset();
+        Launcher.Start("NotepadActivity", "--extra", "printer=" + MacA);
+        Launcher.Do("tap Notepad_Send");
+        Launcher.Do("tap Deny");
+        Assert.Empty(Host.Dialogs);
+    }
 }
