@@ -218,12 +218,19 @@ namespace com.calsavo.CoolBTTPrinter
         #region Click Actions
         void SendText_Click(object sender, EventArgs e)
         {
-            myprinter.ApplyPrintMode(new[] { SmallFont.Checked ? Printer.PrintModeFlags.SmallFont : Printer.PrintModeFlags.None,
-                                             BoldFont.Checked ? Printer.PrintModeFlags.Bold : Printer.PrintModeFlags.None,
-                                             DoubleWidth.Checked ? Printer.PrintModeFlags.DoubleWidth : Printer.PrintModeFlags.None,
-                                             DoubleHeight.Checked ? Printer.PrintModeFlags.DoubleHeight : Printer.PrintModeFlags.None,
-                                             Underline.Checked ? Printer.PrintModeFlags.Underline : Printer.PrintModeFlags.None});
-            myprinter.Write(TextData.Text);
+            try
+            {
+                myprinter.ApplyPrintMode(new[] { SmallFont.Checked ? Printer.PrintModeFlags.SmallFont : Printer.PrintModeFlags.None,
+                                                 BoldFont.Checked ? Printer.PrintModeFlags.Bold : Printer.PrintModeFlags.None,
+                                                 DoubleWidth.Checked ? Printer.PrintModeFlags.DoubleWidth : Printer.PrintModeFlags.None,
+                                                 DoubleHeight.Checked ? Printer.PrintModeFlags.DoubleHeight : Printer.PrintModeFlags.None,
+                                                 Underline.Checked ? Printer.PrintModeFlags.Underline : Printer.PrintModeFlags.None});
+                myprinter.Write(TextData.Text);
+            }
+            catch (System.IO.IOException)
+            {
+                this.Notify("Connection Failed.");
+            }
         }
         void NumberData_AfterTextChanged(object sender, AfterTextChangedEventArgs e)
         {
@@ -241,10 +248,17 @@ namespace com.calsavo.CoolBTTPrinter
         void SendNumber_Click(object sender, EventArgs e)
         {
             //Get list of bytes to send separated by spaces
-            foreach(var byte_st in NumberData.Text.Split(' '))
+            try
             {
-                if (byte_st.Length == 0 || byte_st == "" || byte_st == "\0") continue;
-                myprinter.Write((byte)Int32.Parse(byte_st));
+                foreach(var byte_st in NumberData.Text.Split(' '))
+                {
+                    if (byte_st.Length == 0 || byte_st == "" || byte_st == "\0") continue;
+                    myprinter.Write((byte)Int32.Parse(byte_st));
+                }
+            }
+            catch (System.IO.IOException)
+            {
+                this.Notify("Connection Failed.");
             }
         }
         void PickImage_Click(object sender, EventArgs e)
@@ -640,7 +654,14 @@ namespace com.calsavo.CoolBTTPrinter
                 //All checks passed, print
                 if (sanity)
                 {
-                    myprinter.PrintDotBlock(finalWidth, finalHeight, data);
+                    try
+                    {
+                        myprinter.PrintDotBlock(finalWidth, finalHeight, data);
+                    }
+                    catch (System.IO.IOException)
+                    {
+                        this.Notify("Connection Failed.");
+                    }
                 }
                 print_in_progress = false;
             });

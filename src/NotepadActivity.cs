@@ -89,6 +89,11 @@ namespace com.calsavo.CoolBTTPrinter
 
             if (printer == null)
                 printer = BT.Get(printermac);
+            if (printer == null)
+            {
+                Extensions.Notify(this, $"Printer not paired: {printermac}", false);
+                return;
+            }
 
             // The Printer is built and connected once and then reused, so later sends skip the
             // connect step; only OnDestroy disconnects it.

@@ -61,10 +61,15 @@ public class ShortcutTests : Job
     }
 
     [Fact]
-    public void TheNotepadToastsWhenThePrinterIsOffline()
+    public void TheNotepadToastsWhenThePrinterIsOfflineOrNotPaired()
     {
         Launcher.Start("NotepadActivity", "--extra", "printer=" + MacB);
         Launcher.Do("tap Notepad_Send");
         Assert.Equal(new[] { "Printer offline.", "Failed to connect...", "Printer offline." }, Host.Toasts);
+
+        Host.Top.Finish();
+        Launcher.Start("NotepadActivity", "--extra", "printer=11:22:33:44:55:66");
+        Launcher.Do("tap Notepad_Send");
+        Assert.Contains("Printer not paired: 11:22:33:44:55:66", Host.Toasts);
     }
 }

@@ -53,6 +53,22 @@ public class TextTests : Job
     }
 
     [Fact]
+    public void ASendOverADroppedLinkFailsUntilThePrinterIsPickedAgain()
+    {
+        Connect();
+        Drop();
+        Launcher.Do("tap SendText");
+        Launcher.Do("tap SendText");
+        Assert.Contains("Connection Failed.", Host.Toasts);
+
+        Launcher.Do("tap Printer A");
+        Launcher.Do("tap Printer A");
+        Launcher.Do("type TextData Hi");
+        Launcher.Do("tap SendText");
+        Assert.Equal(new byte[] { 0x1B, 0x21, 0, 0x1B, 0x2D, 0, (byte)'H', (byte)'i' }, Received(8));
+    }
+
+    [Fact]
     public void AnOfflinePrinterFailsToConnect()
     {
         Launcher.Start();
