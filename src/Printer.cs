@@ -123,8 +123,8 @@ namespace com.calsavo.CoolBTTPrinter
             /*
              * ESC @
              */
-            Sendstream.WriteByte((byte)0x1B);
-            Sendstream.WriteByte((byte)0x40);
+            Sendstream.WriteByte(0x1B);
+            Sendstream.WriteByte(0x40);
         }
 
         /// <summary>
@@ -132,8 +132,8 @@ namespace com.calsavo.CoolBTTPrinter
         /// </summary>
         public void cmdPrintAndFeed(byte line)
         {
-            Sendstream.WriteByte((byte)0x1B);
-            Sendstream.WriteByte((byte)0x4A);
+            Sendstream.WriteByte(0x1B);
+            Sendstream.WriteByte(0x4A);
             Sendstream.WriteByte(line);
         }
 
