@@ -165,7 +165,7 @@ namespace com.calsavo.CoolBTTPrinter
             base.OnActivityResult(requestCode, resultCode, data);
             if(requestCode == REQUEST_GALLERY_ITEM)
             {
-                if ((int)resultCode == -1 && data != null)
+                if (resultCode == Result.Ok && data != null)
                 {
                     DownloadImage(data);
                 }
