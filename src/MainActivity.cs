@@ -235,7 +235,6 @@ namespace com.calsavo.CoolBTTPrinter
         void NumberData_AfterTextChanged(object sender, AfterTextChangedEventArgs e)
         {
             //Filter out non-digits and whitespace
-            var text = e.Editable.ToString();
             for(var i = 0; i < e.Editable.Length(); i++)
             {
                 var letter = e.Editable.CharAt(i);
@@ -609,9 +608,8 @@ namespace com.calsavo.CoolBTTPrinter
                 var h = preview_source.Height;
 
                 var bpl = (int)System.Math.Ceiling((double)w / 8); //# of bytes per line rounded up
-                var bph = h;
-                var data = new byte[bpl * bph];
-                for (var y = 0; y < bph; y++)
+                var data = new byte[bpl * h];
+                for (var y = 0; y < h; y++)
                 {
                     for (var x = 0; x < bpl; x++)
                     {
@@ -631,21 +629,19 @@ namespace com.calsavo.CoolBTTPrinter
                     }
                 }
 
-                var finalWidth = bpl;
-                var finalHeight = bph;
                 //Check dimensions
                 var sanity = true;
-                if(finalHeight * finalWidth != data.Length)
+                if(h * bpl != data.Length)
                 {
                     this.Notify("PrintDotBlock(): Image Malformed");
                     sanity = false;
                 }
-                if(finalWidth > myprinter.MaxWidth)
+                if(bpl > myprinter.MaxWidth)
                 {
                     this.Notify("PrintDotBlock(): Image too wide (width)");
                     sanity = false;
                 }
-                if(finalHeight > myprinter.MaxHeight)
+                if(h > myprinter.MaxHeight)
                 {
                     this.Notify("PrintDotBlock(): Image too long (height)");
                     sanity = false;
@@ -656,7 +652,7 @@ namespace com.calsavo.CoolBTTPrinter
                 {
                     try
                     {
-                        myprinter.PrintDotBlock(finalWidth, finalHeight, data);
+                        myprinter.PrintDotBlock(bpl, h, data);
                     }
                     catch (System.IO.IOException)
                     {
@@ -669,11 +665,10 @@ namespace com.calsavo.CoolBTTPrinter
 
         Bitmap RescaleKAR(int newwidth, Bitmap original, bool disposeoriginal = false)
         {
-            var new_width = newwidth;
-			double ratio = (double)original.Width / (double)original.Height;
-			var new_height = (int)(new_width / ratio);
+			double ratio = (double)original.Width / original.Height;
+			var new_height = (int)(newwidth / ratio);
             if (disposeoriginal) original.Dispose();
-            return Bitmap.CreateScaledBitmap(original, new_width, new_height, true);
+            return Bitmap.CreateScaledBitmap(original, newwidth, new_height, true);
         }
 
         void AddFilter(ContrastFilter.FilterType type)
