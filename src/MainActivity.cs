@@ -542,12 +542,12 @@ namespace com.calsavo.CoolBTTPrinter
                         if (Color.GetAlphaComponent(current_pixel) > 128)
                         {
                             //Split into components
-                            var reda = Color.GetRedComponent(current_pixel);
-                            var greena = Color.GetGreenComponent(current_pixel);
-                            var bluea = Color.GetBlueComponent(current_pixel);
+                            var red = Color.GetRedComponent(current_pixel);
+                            var green = Color.GetGreenComponent(current_pixel);
+                            var blue = Color.GetBlueComponent(current_pixel);
 
                             //Collapse components to single value
-                            var grey = (reda + greena + bluea) / 3;
+                            var grey = (red + green + blue) / 3;
 
                             //Apply contrast adjustment filters
                             //default value
