@@ -17,7 +17,7 @@ using Android.Net;
 
 namespace com.calsavo.CoolBTTPrinter
 {
-    [Activity(Label = "CoolBTTPrinter", MainLauncher = true, Icon = "@drawable/icon", Exported=true, LaunchMode=Android.Content.PM.LaunchMode.SingleTop)]
+    [Activity(Label = Settings.AppName, MainLauncher = true, Icon = Settings.AppIcon, Exported=true, LaunchMode=Android.Content.PM.LaunchMode.SingleTop)]
     public class MainActivity : Activity
     {
         Bluetooth BT = new Bluetooth(null);
@@ -93,14 +93,14 @@ namespace com.calsavo.CoolBTTPrinter
             //initialize UI
             InitializeComponent();
 
-            if (prefs.GetBoolean("firstrun", true))
+            if (prefs.GetBoolean(Settings.FirstRun, true))
             {
                 //install shortcut for browsing to printer select menu
                 var app_launch_intent = new Intent(this, typeof(MainActivity));
                 app_launch_intent.SetAction("android.intent.action.MAIN");
-                InstallShortcut("CoolBTTPrinter", app_launch_intent);
+                InstallShortcut(Settings.AppName, app_launch_intent);
 
-                prefs.Edit().PutBoolean("firstrun", false).Apply();
+                prefs.Edit().PutBoolean(Settings.FirstRun, false).Apply();
             }
 
             //auto-invoke scan
@@ -339,7 +339,7 @@ namespace com.calsavo.CoolBTTPrinter
                 intent.SetAction("android.intent.action.SEND");
                 intent.PutExtra(Intent_PrinterKey, printermac);
                 intent.PutExtra(Intent_ActionKey, Intent_Action_PickImage);
-                intent.SetType("text/plain");
+                intent.SetType(Settings.PlainText);
                 InstallShortcut($"Image {printermac}", intent);
                 this.Notify("Created shortcut.");
             };
@@ -349,7 +349,7 @@ namespace com.calsavo.CoolBTTPrinter
                 var intent = new Intent(this, typeof(NotepadActivity));
                 intent.SetAction("android.intent.action.SEND");
                 intent.PutExtra(Intent_PrinterKey, printermac);
-                intent.SetType("text/plain");
+                intent.SetType(Settings.PlainText);
                 InstallShortcut($"Text {printermac}", intent);
                 this.Notify("Created shortcut.");
             };
@@ -380,7 +380,7 @@ namespace com.calsavo.CoolBTTPrinter
             var intent = new Intent(this, typeof(MainActivity));
             intent.SetAction("android.intent.action.SEND");
             intent.PutExtra(Intent_PrinterKey, printermac);
-            intent.SetType("text/plain");
+            intent.SetType(Settings.PlainText);
             InstallShortcut($"{printername} {printermac}", intent);
         }
 
@@ -802,7 +802,7 @@ namespace com.calsavo.CoolBTTPrinter
             this.SendBroadcast(install);
         }
 
-        bool SpecialLaunch() => Intent.Action == "android.intent.action.SEND" && Intent.Type != null && Intent.Type == "text/plain";
+        bool SpecialLaunch() => Intent.Action == "android.intent.action.SEND" && Intent.Type != null && Intent.Type == Settings.PlainText;
 		#endregion
 	}
 }

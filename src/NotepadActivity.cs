@@ -10,7 +10,7 @@ using Android.Widget;
 
 namespace com.calsavo.CoolBTTPrinter
 {
-    [Activity(Label = "Notepad", Theme = "@android:style/Theme.Dialog",
+    [Activity(Label = "Notepad", Theme = Settings.DialogTheme,
         LaunchMode = Android.Content.PM.LaunchMode.SingleInstance, Exported=true)]
     class NotepadActivity : Activity
     {
